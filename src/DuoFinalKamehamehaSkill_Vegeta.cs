@@ -3,7 +3,6 @@ using RoR2;
 using UnityEngine;
 using NS_KingModUtilities;
 using EntityStates;
-using UnityEngine.AddressableAssets;
 
 namespace NS_Vegeta
 {

@@ -7,7 +7,7 @@ namespace NS_Vegeta
     /// <summary>
     /// Empty subclass that gives the character its own network component type.
     /// </summary>
-    public class VegetaNetworkHandler : NetworkComponent
+    public class VegetaNetworkHandler : NetworkHandler
     {
     }
 }
