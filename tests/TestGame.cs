@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BepInEx.Bootstrap;
@@ -33,9 +34,13 @@ namespace PlayableVegeta.Tests
 
         public static SurvivorDef Survivor => ContentLists.survivorDefs.First(s => s.bodyPrefab.name == VegetaCharacterRegistration.CharacterPrefabName);
 
+        // Texts and textures on screen in any frame since the run started.
+        public static readonly HashSet<string> Shown = new HashSet<string>();
+
         public static CharacterBody StartRun()
         {
             AkSoundEngine.Reset();
+            Shown.Clear();
             Run.Begin(Survivor);
             Tick(Frame);
             return Run.instance.bodies[0];
@@ -46,6 +51,7 @@ namespace PlayableVegeta.Tests
             for (int i = 0; i < Mathf.RoundToInt(seconds / step); i++)
             {
                 Engine.Tick(step);
+                Shown.UnionWith(GUI.Labels.Concat(GUI.Drawn.Select(d => d.texture.name)));
             }
         }
 
@@ -64,7 +70,7 @@ namespace PlayableVegeta.Tests
             int target = handler.GetTotalMasteryLevels() + levels;
             while (handler.GetTotalMasteryLevels() < target)
             {
-                Engine.Tick(0.5f);
+                Tick(0.5f, 0.5f);
             }
         }
 
