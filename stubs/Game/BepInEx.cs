@@ -58,7 +58,6 @@ namespace BepInEx.Logging
     {
         readonly string source;
         public ManualLogSource(string sourceName) { source = sourceName; }
-        public void LogInfo(object data) => Logger.Logs.Add($"[Info:{source}] {data}");
         public void LogWarning(object data) => Logger.Logs.Add($"[Warning:{source}] {data}");
         public void LogError(object data) => Logger.Logs.Add($"[Error:{source}] {data}");
     }

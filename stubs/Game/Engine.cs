@@ -39,13 +39,6 @@ public static class Engine
         Input.EndFrame();
     }
 
-    public static void Reset()
-    {
-        all.Where(g => !g.IsPrefab && !g.transform.parent).ToList().ForEach(g => Destroy(g, 0f));
-        pending.Clear();
-        GUI.BeginFrame();
-    }
-
     internal static void Later(double delay, Action a)
     {
         var t = Time.now + delay;

@@ -1,4 +1,4 @@
-// Stand-in for the engine: its networking base (one process, always server, client and owner)
+// Stand-in for the engine: its networking base (one process)
 namespace UnityEngine.Networking;
 
-public class NetworkBehaviour : MonoBehaviour { public bool isServer = true, isClient = true, hasAuthority = true, isLocalPlayer; }
+public class NetworkBehaviour : MonoBehaviour { }

@@ -11,7 +11,7 @@ namespace RoR2.Skills
     {
         public string skillName, skillNameToken, skillDescriptionToken, activationStateMachineName = "Body";
         public Sprite icon; public SerializableEntityStateType activationState; public InterruptPriority interruptPriority;
-        public bool mustKeyPress; public float baseRechargeInterval; public int baseMaxStock = 1, stockToConsume = 1;
+        public bool mustKeyPress;
         public virtual bool IsReady(GenericSkill skill) => skill.stateMachine && skill.stateMachine.CanInterruptState(interruptPriority);
         public virtual void OnExecute(GenericSkill skill) =>
             skill.stateMachine.SetInterruptState((EntityState)Activator.CreateInstance(activationState.stateType), interruptPriority);
@@ -33,12 +33,10 @@ namespace RoR2.CharacterAI
         public enum ButtonPressType { Hold, Abstain, TapContinuous }
         public enum MovementType { Stop, ChaseMoveTarget, StrafeMovetarget, FleeMoveTarget }
         public enum AimType { None, AtMoveTarget, AtCurrentEnemy, AtCurrentLeader, MoveDirection }
-        public enum TargetType { CurrentEnemy, NearestFriendlyInSkillRange, CurrentLeader, Custom }
         public string customName; public SkillSlot skillSlot; public SkillDef requiredSkill;
-        public bool requireSkillReady, selectionRequiresTargetLoS, activationRequiresAimConfirmation;
-        public float minDistance, maxDistance = float.PositiveInfinity, minUserHealthFraction = float.NegativeInfinity,
-            maxUserHealthFraction = float.PositiveInfinity, driverUpdateTimerOverride = -1f;
-        public MovementType movementType; public ButtonPressType buttonPressType; public AimType aimType; public TargetType moveTargetType;
+        public bool requireSkillReady;
+        public float minDistance, maxDistance = float.PositiveInfinity, driverUpdateTimerOverride = -1f;
+        public MovementType movementType; public ButtonPressType buttonPressType; public AimType aimType;
     }
 }
 
@@ -49,7 +47,7 @@ namespace RoR2.Projectile
 
     public class ProjectileImpactExplosion : MonoBehaviour
     {
-        public float lifetime, blastRadius, blastDamageCoefficient = 1f; public GameObject impactEffect; public bool destroyOnEnemy, fireChildren;
+        public float lifetime, blastRadius, blastDamageCoefficient = 1f; public GameObject impactEffect; public bool destroyOnEnemy;
     }
 
     public class ProjectileManager : MonoBehaviour

@@ -10,7 +10,6 @@ using UnityEngine;
 namespace RoR2;
 
 public enum BuffIndex { None = -1 }
-public enum TeamIndex { None = -1, Neutral, Player, Monster }
 public enum SkillSlot { None = -1, Primary, Secondary, Utility, Special }
 [Flags] public enum DamageType { Generic, NonLethal, BypassArmor }
 
@@ -125,7 +124,6 @@ public class EntityStateMachine : MonoBehaviour
         (state = newState).outer = this;
         newState.OnEnter();
     }
-    public void SetNextState(EntityState newState) => SetState(newState);
     public void SetNextStateToMain() => SetState(Make(Main));
     public bool CanInterruptState(InterruptPriority p) => state == null || state.GetMinimumInterruptPriority() <= p;
     public bool SetInterruptState(EntityState newState, InterruptPriority p)
@@ -139,39 +137,30 @@ public class EntityStateMachine : MonoBehaviour
 
 public class SurvivorDef : ScriptableObject
 {
-    public GameObject bodyPrefab, displayPrefab; public Color primaryColor; public float desiredSortPosition;
+    public GameObject bodyPrefab, displayPrefab;
     public string displayNameToken, descriptionToken, outroFlavorToken, cachedName;
 }
 
 public class BlastAttack
 {
     public static readonly List<BlastAttack> Fired = new();
-    public enum FalloffModel { None, Linear, SweetSpot }
-    public struct Result { public int hitCount; }
-    public GameObject attacker, inflictor; public TeamIndex teamIndex; public Vector3 position;
-    public float radius, baseDamage, baseForce, procCoefficient = 1f;
-    public DamageType damageType; public bool crit; public FalloffModel falloffModel = FalloffModel.Linear;
-    public Result Fire() { Fired.Add(this); return default; }
+    public GameObject attacker; public Vector3 position;
+    public float radius, baseDamage, baseForce;
+    public void Fire() => Fired.Add(this);
 }
 
 public class BulletAttack
 {
     public static readonly List<BulletAttack> Fired = new();
-    public GameObject owner, weapon, hitEffectPrefab, tracerEffectPrefab;
-    public Vector3 origin, aimVector; public float radius, maxDistance = 200f, damage, force, procCoefficient = 1f;
-    public uint bulletCount = 1; public DamageType damageType; public bool isCrit; public string muzzleName;
+    public GameObject owner, hitEffectPrefab;
+    public Vector3 origin, aimVector; public float radius, maxDistance = 200f, damage;
+    public uint bulletCount = 1;
     public void Fire() => Fired.Add(this);
 }
 
 public struct Wave { public float amplitude, frequency, cycleOffset; }
 
 public class ShakeEmitter : MonoBehaviour { public float duration, radius; public bool amplitudeTimeDecay = true, shakeOnStart = true; public Wave wave; }
-
-public class ChildLocator : MonoBehaviour
-{
-    public Transform FindChild(string childName) => Find(transform, childName);
-    static Transform Find(Transform t, string n) => t.kids.Select(k => k.name == n ? k : Find(k, n)).FirstOrDefault(k => k);
-}
 
 public static class ContentLists
 {

@@ -21,7 +21,6 @@ public class Object
     public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
     public static T[] FindObjectsOfType<T>() where T : Object =>
         Engine.all.Where(g => !g.dead && !g.IsPrefab).SelectMany(g => g.comps.Prepend<Object>(g)).OfType<T>().ToArray();
-    public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 }
 
 public sealed class GameObject : Object

@@ -68,5 +68,4 @@ public static class BaseSounds
 	public static readonly uint kicharge_start = 2818766628u;
 	public static readonly uint kicharge_loop = 1301431578u;
 	public static readonly uint transformation = 1019635502u;
-	public static readonly uint power_down = 2771325471u;
 }

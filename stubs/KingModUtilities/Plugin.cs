@@ -148,8 +148,6 @@ public class PopUpTextHandler : MonoBehaviour
 	private string m_currentText;
 	private float m_timeLeft;
 
-	public string GetCurrentText() => m_currentText;
-
 	public void AddNewPopUpText(string text)
 	{
 		m_queue.Enqueue(text);

@@ -203,7 +203,6 @@ public class TransformationHandler : CharacterModComponent
 	{
 		if (m_current == null || !IsInMainState())
 			return false;
-		MainPlugin.PlaySoundEvent(gameObject, BaseSounds.power_down, 100f);
 		SetForm(null, -1);
 		return true;
 	}
