@@ -1,4 +1,4 @@
-// Stand-in for the game: Risk of Rain 2's bodies, skill slots, attacks, content and moments
+// Stand-in for the game: its bodies, skill slots, attacks, content and moments
 using System;
 using System.Collections.Generic;
 using System.Linq;
