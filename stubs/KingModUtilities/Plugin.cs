@@ -136,7 +136,7 @@ public class UIManager
 
 	public HUDUIElement FindHUDUIElement(string name)
 	{
-		Transform element = MainPlugin.FindTransformRecursive(m_hudRoot ? m_hudRoot : null, name);
+		Transform element = MainPlugin.FindTransformRecursive(m_hudRoot, name);
 		return element ? element.GetComponent<HUDUIElement>() : null;
 	}
 }
