@@ -39,8 +39,8 @@ namespace NS_Vegeta
 			m_transformTimer.Restart();
 
 			// Not started here; OnMajinFirstActivatedTransformed restarts it, so the messages
-			// appear at 2.6s + 2.5s = 5.1s, after the 4s state has ended.
-			m_messageTimer = new Timer(2.5f, OnMajinFirstActivatedTransformedMessage);
+			// appear at 2.6s + 1.2s = 3.8s, before the 4s state ends and stops updating.
+			m_messageTimer = new Timer(1.2f, OnMajinFirstActivatedTransformedMessage);
 		}
 
 		public override void Update()
