@@ -282,7 +282,7 @@ namespace NS_Vegeta
             if (!s_refuseVoiceDone_2)
             {
                 // Lerp(32, 48, 0.9) = 46.4, rounded to 46, so this needs mastery 47 or more.
-                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp((float)MAX_MASTERY_FOR_MAJIN, (float)MIN_MASTERY_FOR_BREAKOUT, 0.9f)))
+                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp(MAX_MASTERY_FOR_MAJIN, MIN_MASTERY_FOR_BREAKOUT, 0.9f)))
                 {
                     s_refuseVoiceDone_2 = true;
                     MainPlugin.PlayVoiceSoundEvent(gameObject, VegetaSounds.vgt_majin_reject_2, 100);
@@ -293,7 +293,7 @@ namespace NS_Vegeta
             if (!s_refuseVoiceDone_1)
             {
                 // Lerp(32, 48, 0.7) = 43.2, rounded to 43, so this needs mastery 44 or more.
-                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp((float)MAX_MASTERY_FOR_MAJIN, (float)MIN_MASTERY_FOR_BREAKOUT, 0.7f)))
+                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp(MAX_MASTERY_FOR_MAJIN, MIN_MASTERY_FOR_BREAKOUT, 0.7f)))
                 {
                     s_refuseVoiceDone_1 = true;
                     MainPlugin.PlayVoiceSoundEvent(gameObject, VegetaSounds.vgt_majin_reject_1, 100);
@@ -305,7 +305,7 @@ namespace NS_Vegeta
             {
                 // MAX_FADE_VALUE is reused as the fraction 0.4: Lerp(32, 48, 0.4) = 38.4, rounded
                 // to 38, so this needs mastery 39 or more.
-                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp((float)MAX_MASTERY_FOR_MAJIN, (float)MIN_MASTERY_FOR_BREAKOUT, MAX_FADE_VALUE)))
+                if (m_transformationHandler.GetTotalMasteryLevels() > Mathf.RoundToInt(Mathf.Lerp(MAX_MASTERY_FOR_MAJIN, MIN_MASTERY_FOR_BREAKOUT, MAX_FADE_VALUE)))
                 {
                     s_refuseVoiceDone_0 = true;
                     MainPlugin.PlayVoiceSoundEvent(gameObject, VegetaSounds.vgt_majin_reject_0, 100);

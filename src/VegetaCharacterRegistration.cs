@@ -39,7 +39,7 @@ namespace NS_Vegeta
             (
                 CharacterName,
                 typeof(VegetaCharacterModelSwap),
-                (Texture)VegetaAssets.VegetaIcon.texture,
+                VegetaAssets.VegetaIcon.texture,
                 VegetaAssets.LocalAssetBundle.LoadAsset<GameObject>(CharacterAssetPrefabName),
                 bodyMinL: 1,
                 bodyMinU: 2,
@@ -78,8 +78,8 @@ namespace NS_Vegeta
         {
             base.RegisterComponents(mainBody, displayBody, cmd);
 
-            VegetaTransformationData vtd_main = mainBody.AddComponent<VegetaTransformationData>();
-            VegetaTransformationData vtd_Display = displayBody.AddComponent<VegetaTransformationData>();
+            mainBody.AddComponent<VegetaTransformationData>();
+            displayBody.AddComponent<VegetaTransformationData>();
 
             mainBody.AddComponent<VegetaTransformationHandler>();
             mainBody.AddComponent<VegetaNetworkHandler>();
