@@ -65,7 +65,7 @@ namespace NS_Vegeta
         {
             return m_majinModeActive;
         }
-        public bool GetsMajinDebuffsDisabled()
+        public bool GetMajinDebuffsDisabled()
         {
             return s_majinDebuffsDisabled;
         }

@@ -30,7 +30,7 @@ namespace NS_Vegeta
                 return;
             }
 
-            Sprite symbol = m_majinHandler.GetsMajinDebuffsDisabled() ? VegetaAssets.MajinSymbolWhite : VegetaAssets.MajinSymbol;
+            Sprite symbol = m_majinHandler.GetMajinDebuffsDisabled() ? VegetaAssets.MajinSymbolWhite : VegetaAssets.MajinSymbol;
             GUI.DrawTexture(new Rect(MainPlugin.GetScreenSizeScaled(new Vector2(0.46f, 0.02f)), MainPlugin.GetScreenSizeScaled(new Vector2(0.08f, 0.08f))), symbol.texture);
         }
     }

@@ -97,10 +97,10 @@ namespace NS_Vegeta
 
             // The skill name must match the registered skill name exactly. The blast is held
             // rather than tapped, is re-evaluated every second, and is not used within 10 units.
-            ModAISkillDriver primaryDriver = CreateRangedAISkillDriver(ref characterMasterGO, SkillSlot.Secondary, "Continuous Energy Blast");
-            primaryDriver.minDistance = 10f;
-            primaryDriver.buttonPressType = AISkillDriver.ButtonPressType.Hold;
-            primaryDriver.driverUpdateTimerOverride = 1f;
+            ModAISkillDriver secondaryDriver = CreateRangedAISkillDriver(ref characterMasterGO, SkillSlot.Secondary, "Continuous Energy Blast");
+            secondaryDriver.minDistance = 10f;
+            secondaryDriver.buttonPressType = AISkillDriver.ButtonPressType.Hold;
+            secondaryDriver.driverUpdateTimerOverride = 1f;
 
             CreateKiChargeAISkillDriver(ref characterMasterGO, SkillSlot.Utility, "Empowered Ki Charge");
 
